@@ -381,10 +381,11 @@ public class GameManager : MonoBehaviour
 
     public void AddScore(int scoreToAdd)
     {
-        score += scoreToAdd;
-
-        // An achievement is reported only when the score lands exactly on 50, 100, 200 or 300. A
-        // jump past one of these skips it.
+        // Points are added one at a time, so an achievement is reported whenever the score reaches
+        // 50, 100, 200 or 300.
+        for (int i = 0; i < scoreToAdd; i++)
+        {
+        score++;
         switch (score)
         {
         case 50:
@@ -414,6 +415,7 @@ public class GameManager : MonoBehaviour
             default:
             break;
                 
+        }
         }
         myScoreText.ChangeScore(); 
     }

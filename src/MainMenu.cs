@@ -1,11 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using TouchScript.Gestures.TransformGestures;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using Torvotor.Utils;
-using NotAnotherMMOTutorial;
-using Stores;
 using Torvotor.Purchasing;
 
 public class MainMenu : MonoBehaviour {
