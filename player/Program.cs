@@ -1,6 +1,8 @@
 using System;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Object = UnityEngine.Object;
 using TouchScript.Gestures;
 using Torvotor.MoreApps;
@@ -15,8 +17,12 @@ using UnityEngine.UI;
 /// </summary>
 public static class Player
 {
+    /// <summary>When set, each frame of a wait also takes 1/60 s of the clock, as on a device.</summary>
+    public static bool RealTime;
+
     public static void Main()
     {
+        RealTime = true;
         Start();
         string line;
         while (!Engine.Quitting && (line = Console.ReadLine()) != null && Do(line))
@@ -38,7 +44,7 @@ public static class Player
         switch (words[0])
         {
             case "wait":
-                Engine.Run(float.Parse(argument, CultureInfo.InvariantCulture));
+                Wait(float.Parse(argument, CultureInfo.InvariantCulture));
                 return true;
             case "click":
                 Click(argument);
@@ -62,6 +68,19 @@ public static class Player
         }
         Engine.Frame();
         return true;
+    }
+
+    static void Wait(float seconds)
+    {
+        var clock = Stopwatch.StartNew();
+        for (int frame = 1; frame * Engine.FrameSeconds < seconds + Engine.FrameSeconds / 2 && !Engine.Quitting; frame++)
+        {
+            Engine.Frame();
+            if (RealTime)
+            {
+                Thread.Sleep(Math.Max(0, (int)(frame * Engine.FrameSeconds * 1000 - clock.ElapsedMilliseconds)));
+            }
+        }
     }
 
     /// <summary>Presses the active, enabled button of that name, or releases the more-apps item showing it.</summary>

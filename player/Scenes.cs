@@ -109,7 +109,7 @@ public static class Scenes
             Press("Play", menu.PlayButton), Press("Exit", menu.ExitButton), Press("Achievements", menu.ShowAchi),
             Press("Shop", menu.EnterShop), Press("NoAds", menu.NoAds), Press("About", menu.AboutUs),
             Press("MoreApps", menu.MoreApps), Press("MoreAppsBack", menu.MoreAppsGoBack), Press("RateUs", menu.OpenWWW),
-            Press("Social", () => menu.OpenSocial("https://www.facebook.com/")),
+            Press("Social", () => menu.OpenSocial("https://www.facebook.com/YOUR_PAGE")),
         };
         menu.noAdsButton = buttons[4].gameObject;
         menu.buttonAnimatorList = buttons.Select(b => b.gameObject.AddComponent<Animator>()).ToList();

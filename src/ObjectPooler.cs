@@ -26,10 +26,7 @@ public class ObjectPooler : MonoBehaviour
         GameObject card = GetPooled(cards, cardPrefabs[value - 2], value);
         CardBehaviour cardBehaviour = card.GetComponent<CardBehaviour>();
         // A reused card may still show the back it had last time; OnEnable sets the back only.
-        if (cardBehaviour.sp != null)
-        {
-            cardBehaviour.sp.sprite = cardBehaviour.cardFront;
-        }
+        cardBehaviour.sp.sprite = cardBehaviour.cardFront;
         cardBehaviour.myQueueNumber = queueNumber;
         cardBehaviour.activeCardAmount = activeCardAmount;
         cardBehaviour.sideControl = sideControl;

@@ -168,11 +168,11 @@ public class PlayTests
         StartGame();
         Tap(false);
         var buttons = Find<ButtonBehaviour>();
-        WaitFor(() => log.ToString().Contains("INTERNET: fail"), 10f, true);
+        WaitFor(() => log.ToString().Contains("INTERNET: fail"), 30f, true);
         Assert.Contains("Nothing named Continue", Do("click Continue"));
         Assert.Equal(Color.gray, buttons.continueButtonImage.color);
         LoopbackProxy.Status = 200;
-        WaitFor(() => buttons.continueButton.enabled, 10f, true);
+        WaitFor(() => buttons.continueButton.enabled, 30f, true);
         Assert.Contains("ad shown", Do("click Continue"));
         Assert.True(GameManager.Instance.canGo);
         Assert.False(buttons.loseMenu.activeSelf);

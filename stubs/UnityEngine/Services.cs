@@ -30,7 +30,7 @@ namespace UnityEngine
     public static class Screen
     {
         public static ScreenOrientation orientation;
-        public static int width = 1920, height = 1080;
+        public static int height = 1080;
     }
 
     public static class Application
