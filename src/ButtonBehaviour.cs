@@ -110,6 +110,7 @@ public class ButtonBehaviour : MonoBehaviour {
                 ContinueButtonColorChanger(false, Color.gray);
                 Debug.Log("INTERNET: fail");
             }
+            www.Dispose();
             float endTime = Time.fixedTime - startTime;
             if (endTime < timeCheck)
             {

@@ -116,7 +116,11 @@ public class GameManager : MonoBehaviour
     }
     private void OnDestroy()
     {
-        applicationIsQuitting = true;
+        // Only the kept manager goes when quitting; a duplicate removing itself in Awake does not.
+        if (instance == this)
+        {
+            applicationIsQuitting = true;
+        }
     }
     private void SetChipInPosition(bool randomXPosition, int yPositionparameter, float zPostionParameter)
     {

@@ -93,7 +93,7 @@ namespace UnityEngine
     }
 
     /// <summary>A real HTTP GET that honours the standard proxy settings; error is null on a 2xx answer.</summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         readonly Task<string> request;
 
@@ -117,6 +117,9 @@ namespace UnityEngine
 
         public bool isDone { get { return request.IsCompleted; } }
         public string error { get { return isDone ? request.Result : null; } }
+
+        /// <summary>Nothing is held here: each request frees its client when it ends.</summary>
+        public void Dispose() { }
     }
 
     public class WaitForSeconds

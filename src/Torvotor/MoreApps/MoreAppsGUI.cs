@@ -103,13 +103,24 @@ namespace Torvotor.MoreApps
             Debug.Log(appInstaller.Apps.Count);
             foreach (Api.Installer.InstallerAppInfo item in appInstaller.Apps.Values)
             {
-                // A handler is added on every call, and createListAsync ends by calling
-                // initAppInfo again, so each item can gather several handlers.
+                // createListAsync ends by calling initAppInfo again, so the handler is removed
+                // before it is added to keep one per item.
+                item.OnIconWasLoaded -= AppInstaller_OnImageLoaded;
                 item.OnIconWasLoaded += AppInstaller_OnImageLoaded;
                 torvotorApi.LoadIcon(item, ICON_SIZE);
                 apps.Add(new SimpleAppInfo(item));
             }
             CreateList();
+        }
+
+        void OnDestroy()
+        {
+            appInstaller.OnInstallerReady -= CampaignerReady;
+            appInstaller.OnError -= CampaignerError;
+            foreach (Api.Installer.InstallerAppInfo item in appInstaller.Apps.Values)
+            {
+                item.OnIconWasLoaded -= AppInstaller_OnImageLoaded;
+            }
         }
 
         void AppInstaller_OnImageLoaded(object sender, EventArgs e)
@@ -151,7 +162,11 @@ namespace Torvotor.MoreApps
 
         IEnumerator createListAsync()
         {
-            itemsList = new List<MoreAppsItem>();
+            // Kept across builds, so an installer item stays in it when the fallback adds defaults.
+            if (itemsList == null)
+            {
+                itemsList = new List<MoreAppsItem>();
+            }
             foreach (SimpleAppInfo item in apps)
             {
                 var app = Instantiate(Prefab);
