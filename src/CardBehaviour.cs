@@ -55,8 +55,8 @@ public class CardBehaviour : MonoBehaviour {
         randomAngle = randomAngle / 10f;
         activated = false;
         gameObject.tag = "activecard";
-        int a = Random.Range(0, 2);
-        if (a > 0)
+        int randomSign = Random.Range(0, 2);
+        if (randomSign > 0)
         {
             randomAngle = randomAngle * -1f;
         }

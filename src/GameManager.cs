@@ -125,8 +125,8 @@ public class GameManager : MonoBehaviour
     private void SetChipInPosition(bool randomXPosition, int yPositionparameter, float zPostionParameter)
     {
         // 0 to 5; only 4 or 5 places a chip, a 2 in 6 chance, and only while canSpawnChip is set.
-        int a = Random.Range(0, 6);
-        if (a > 3 && canSpawnChip)
+        int randomChip = Random.Range(0, 6);
+        if (randomChip > 3 && canSpawnChip)
         {
             if (!randomXPosition)
             {
@@ -146,8 +146,8 @@ public class GameManager : MonoBehaviour
     private float GetRandomXPosition(float x1, float x2)
     {
         // Even odds for either position.
-        int a = Random.Range(0, 2); 
-        if (a > 0)
+        int randomSide = Random.Range(0, 2); 
+        if (randomSide > 0)
         {
             return x1; 
         }
@@ -184,9 +184,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     private int RandomizeNextValue(int value)
     {
-        int a = Random.Range(0, 7);
+        int randomDirection = Random.Range(0, 7);
         int newValue;
-        if(a > 0)
+        if(randomDirection > 0)
         {
             newValue = value + 1;
             if(newValue == 3)
@@ -339,17 +339,17 @@ public class GameManager : MonoBehaviour
         nextCardValueToSpawn = RandomizeNextValue(activeCardValueToSpawn);
     }
 
-    IEnumerator WaitWithMultipleCard(int minSec, int maxSec)
+    IEnumerator WaitWithMultipleCard(int minTenths, int maxTenths)
     {
-        float randomSeconds = Random.Range(minSec, maxSec);
+        float randomSeconds = Random.Range(minTenths, maxTenths);
         randomSeconds = randomSeconds / 10f;
         yield return new WaitForSeconds(randomSeconds);
         canSpawnMultiple = true;
     }
 
-    IEnumerator WaitWithChips(int minSec, int maxSec)
+    IEnumerator WaitWithChips(int minTenths, int maxTenths)
     {
-        float randomSeconds = Random.Range(minSec, maxSec);
+        float randomSeconds = Random.Range(minTenths, maxTenths);
         randomSeconds = randomSeconds / 10f;
         yield return new WaitForSeconds(randomSeconds);
         canSpawnChip = true;
