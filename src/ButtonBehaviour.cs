@@ -111,10 +111,10 @@ public class ButtonBehaviour : MonoBehaviour {
                 Debug.Log("INTERNET: fail");
             }
             www.Dispose();
-            float endTime = Time.fixedTime - startTime;
-            if (endTime < timeCheck)
+            float elapsedTime = Time.fixedTime - startTime;
+            if (elapsedTime < timeCheck)
             {
-                yield return new WaitForSeconds(timeCheck - endTime);
+                yield return new WaitForSeconds(timeCheck - elapsedTime);
             }
         }
     }

@@ -64,9 +64,9 @@ namespace Torvotor.MoreApps
         /// Every error case is ignored; recovery comes only from the fallback timer in
         /// checkListItems.
         /// </summary>
-        private void CampaignerError(Api.Errors obj)
+        private void CampaignerError(Api.Errors error)
         {
-            switch (obj)
+            switch (error)
             {
                 case Errors.TIME_OUT:
                 case Errors.XML_PARSE:
